@@ -49,11 +49,9 @@ public class GameLogic : MonoBehaviour
     private bool isPlayerInstane;
 
 
-    // Start is called before the first frame update
-    void Start()
+    // Awake runs on every object of the scene before any Start, where the others read these values.
+    void Awake()
     {
-        // These run in Start, so components that read the values in their own Start may still see
-        // their defaults, depending on script order.
         Ship.GetComponent<ShipLogic>().maxFallingTime = MaxFallingTime;
         Ship.GetComponent<ShipLogic>().minSaveEscapeTime = SaveTimeBegining;
         Ship.GetComponent<ShipLogic>().maxSaveEscapeTime = SaveTimeEnding;

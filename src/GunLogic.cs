@@ -76,8 +76,7 @@ public class GunLogic : MonoBehaviour
     
     void shotGun()
     {
-        // The second argument is a direction, yet the target's position is passed here.
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, Target.GetComponent<Transform>().position, 50.0f, layer);
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, Target.GetComponent<Transform>().position - transform.position, 50.0f, layer);
 
         lineRenderer.GetComponent<LineRenderer>().SetPosition(0, transform.position);
         // A miss gives hit.point of zero, so the beam is drawn to the origin.

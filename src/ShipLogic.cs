@@ -25,10 +25,10 @@ public class ShipLogic : MonoBehaviour
     void Start()
     {
         currentHeight = maxHeight;
-        // With the defaults, begin = 120/240 × 30000 = 15000 and end = 20000. At 125 m/s the
-        // window opens after 40 s and closes after 80 s.
-        saveHeightBegin = minSaveEscapeTime / maxFallingTime * maxHeight;
-        saveHeightEnd = maxSaveEscapeTime / maxFallingTime * maxHeight;
+        // The window's seconds count from the start of the descent: with a 180 s fall, 120 to 160 s
+        // gives altitudes from 10000 down to 3333, the lower bound in begin and the upper in end.
+        saveHeightBegin = (1 - maxSaveEscapeTime / maxFallingTime) * maxHeight;
+        saveHeightEnd = (1 - minSaveEscapeTime / maxFallingTime) * maxHeight;
         speed = maxHeight / maxFallingTime;
         StartCoroutine(FallingDown());
     }

@@ -68,8 +68,8 @@ public class ShipPartLogic : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D collision)
     {
-        // Relies on xdemonHead, which only TakeDamage sets.
-        if (collision.gameObject.tag.Equals(xdemonHead.tag))
+        // Only a part that TakeDamage has sent flying checks for the demon.
+        if (Destroyed && collision.gameObject.tag.Equals(xdemonHead.tag))
         {
             xdemonHead.GetComponent<DemonHeadMovement>().OverRideSpeed(2f);
             GameObject demonParent = xdemonHead.GetComponent<DemonHeadMovement>().MyDemonParent;
