@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -41,6 +43,73 @@ public class JobTests
         Assert.Equal("JUMP!!", jump.text);
         Scene.Run(0.2f);
         Assert.Equal("", jump.text);
+    }
+
+    [Fact]
+    public void WalkingFollowsTheHullFacingTheWayItWalksAndIgnoresVerticalInput()
+    {
+        GameHost.Start("GameScene");
+        var player = Scene.Find("Player").transform;
+        Scene.Run(0.5f);
+        Vector3 start = player.position;
+
+        GameHost.Send("Move", new Vector2(1, 0));
+        for (int i = 0; i < 4; i++)
+        {
+            Scene.Run(0.5f);
+            Assert.Equal(1.1, Scene.DistanceToNearestPart(player.position), 0.1);
+            Assert.True(Scene.Grounded());
+        }
+        Assert.Equal(1, player.localScale.x);
+        Assert.True(Vector2.Distance(start, player.position) > 5);
+        Assert.True(player.position.x > 0, "walked right, clockwise, from the top");
+
+        GameHost.Send("Move", new Vector2(-1, 0));
+        Scene.Run(2);
+        Assert.Equal(-1, player.localScale.x);
+        Assert.True(Vector2.Distance(start, player.position) < 1);
+
+        GameHost.Send("Move", new Vector2(0, 0));
+        Scene.Run(1);
+        Vector3 standing = player.position;
+        GameHost.Send("Move", new Vector2(0, 1));
+        Scene.Run(1);
+        Assert.True(Vector2.Distance(standing, player.position) < 0.01f);
+    }
+
+    [Fact]
+    public void FifthSmashSendsThePartAtTheDemonWhichItSlowsAndThePlayerLandsAgain()
+    {
+        GameHost.Start("GameScene");
+        var part = Scene.Find("ShipPart0");
+        var head = Scene.Find("DemonHead").transform;
+        var parts = Engine.objects.Select(go => go.GetComponent<ShipPartLogic>()).Where(p => p).ToList();
+        Scene.Run(0.5f);
+        for (int i = 0; i < 4; i++)
+        {
+            GameHost.Send("Smash");
+            Scene.Run(0.1f);
+        }
+        Assert.Equal(1, part.GetComponent<ShipPartLogic>().hp);
+        Assert.Equal((6, 4f), (part.layer, part.transform.position.y));
+
+        float y = head.position.y;
+        Scene.Run(1);
+        float closing = y - head.position.y;
+        GameHost.Send("Smash");
+        Assert.Equal(8, part.layer);
+        GameHost.Send("Smash");
+        Assert.All(parts.Where(p => p.gameObject != part), p => Assert.Equal(5, p.hp));
+        Assert.False(Scene.Grounded());
+
+        Scene.Run(2);
+        Assert.True(Scene.Grounded());
+        Assert.True(part.transform.position.y > 10, "the part flies up at the demon");
+        for (int i = 0; i < 100 && part; i++) Scene.Run(0.1f);
+        Assert.False(part);
+        y = head.position.y;
+        Scene.Run(1);
+        Assert.True(y - head.position.y < closing - 0.02f, $"slowed: {y - head.position.y} of {closing}");
     }
 
     [Fact]
@@ -94,5 +163,79 @@ public class JobTests
         Assert.Contains("Background: " + ending, output.ToString());
         Assert.Contains("Text: " + text, output.ToString());
         Assert.DoesNotContain("Exception", log.ToString());
+    }
+
+    [Fact]
+    public void DemonClosesOnTheShipRaisingInsanitySwingsAndFacesThePlayer()
+    {
+        UnityEngine.Random.InitState(1);
+        GameHost.Start("GameScene");
+        var demon = Scene.Find("Demon").transform;
+        var face = Scene.Find("DemonFace").transform;
+        var player = Scene.Find("Player").transform;
+        Scene.Run(85);
+        Assert.Equal(50, Scene.Get<PlayerLogic>("Player").instanity, 0.5);
+        Assert.Equal(34 - 85 * 34 / 170f, Scene.Find("DemonHead").transform.position.y, 0.1);
+        Assert.True(Vector3.Angle(face.up, player.position - face.position) < 3);
+        Quaternion swing = demon.rotation;
+        Scene.Run(3);
+        Assert.True(Quaternion.Angle(swing, demon.rotation) > 1);
+    }
+
+    [Fact]
+    public void InsanityEffectIntensityFollowsInsanity()
+    {
+        GameHost.Start("GameScene");
+        var manager = Scene.Get<InsanityManager>("InsanityManager");
+        Scene.Run(30);
+        Assert.True(Scene.Field<UnityEngine.Rendering.Universal.ScriptableRendererFeature>(manager, "_fullScreenFeature").isActive);
+        float insanity = Scene.Get<PlayerLogic>("Player").instanity;
+        Assert.Equal(insanity / 50, Scene.Field<Material>(manager, "_material").GetFloat("_Intensity"), 0.001);
+    }
+
+    [Fact]
+    public void JokesShowFiveSecondsEachInAShuffledOrderThatRepeats()
+    {
+        UnityEngine.Random.InitState(2);
+        GameHost.Start("GameScene");
+        var joke = Scene.Get<TMP_Text>("Joke");
+        var bubble = Scene.Find("JokeBubble");
+        var shown = new List<string>();
+        Scene.Run(0.1f);
+        for (int i = 0; i < 8; i++)
+        {
+            GameHost.Send("Fire");
+            shown.Add(joke.text);
+            Scene.Run(4.9f);
+            Assert.True(bubble.activeSelf);
+            Scene.Run(0.2f);
+            Assert.False(bubble.activeSelf);
+        }
+        var jokes = Scene.Field<List<string>>(Scene.Get<JokeManager>("JokeManager"), "fullScreenJokes");
+        Assert.Equal(jokes.OrderBy(j => j), shown.OrderBy(j => j));
+        Assert.NotEqual(jokes, shown);
+        GameHost.Send("Fire");
+        Assert.Equal(shown[0], joke.text);
+
+        Scene.Get<JokeManager>("JokeManager").ShowNormaJoke("Hold on, Rex.");
+        Assert.Equal("Hold on, Rex.", Scene.Get<TMP_Text>("NormaText").text);
+        Assert.True(Scene.Find("NormaBubble").activeSelf);
+        Scene.Run(5.1f);
+        Assert.False(Scene.Find("NormaBubble").activeSelf);
+    }
+
+    [Fact]
+    public void DissolveGlowsMagentaAndGrowsDestroyByATenthEachFire()
+    {
+        GameHost.Start("GameScene");
+        var material = Scene.Get<SpriteRenderer>("ShipPart12").material;
+        var particles = Scene.Get<ParticleSystem>("Particles");
+        Scene.Run(0.1f);
+        Assert.False(particles.isPlaying);
+        GameHost.Send("Fire");
+        GameHost.Send("Fire");
+        Assert.Equal(0.2f, material.GetFloat("_Destroy"), 0.0001);
+        Assert.Equal(Color.magenta, material.GetColor("_GlowColor"));
+        Assert.True(particles.isPlaying);
     }
 }
