@@ -52,9 +52,10 @@ public static class GameHost
         bool over = false;
 
         string Now() => Time.time.ToString("0.##", CultureInfo.InvariantCulture);
-        void Print()
+        void Print(bool screen)
         {
             if (scene != Engine.scene) output.WriteLine($"{Now()} scene {scene = Engine.scene}");
+            if (!screen) return;
             foreach (var go in Engine.objects)
             {
                 foreach (var c in go.GetComponents<Component>())
@@ -72,14 +73,13 @@ public static class GameHost
             {
                 over = Engine.scene == "Outro";
                 Engine.Step();
-                if (over || Engine.frame % 50 == 0) Print();
-                else if (scene != Engine.scene) output.WriteLine($"{Now()} scene {scene = Engine.scene}");
+                Print(over || Engine.frame % 50 == 0);
             }
             return !over;
         }
 
         Start("Intro");
-        Print();
+        Print(true);
         while (!over && (line = input.ReadLine()) != null)
         {
             string[] p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -97,7 +97,7 @@ public static class GameHost
             last = seconds;
             if (RunUntil(seconds) && p.Length > 1) Send(p[1], stick);
         }
-        if (RunUntil(last + 1)) Print();
+        if (RunUntil(last + 1)) Print(true);
     }
 
     static GameObject Make(string name, float x = 0, float y = 0, GameObject parent = null)

@@ -205,7 +205,6 @@ namespace UnityEngine
             objects = new List<GameObject>();
             coroutines = new List<Coroutine>();
             destroying = new List<Object>();
-            Physics2D.touching.Clear();
             loading = null;
             scene = null;
             frame = 0;
