@@ -263,7 +263,7 @@ namespace UnityEngine
         }
 
         static List<MonoBehaviour> Behaviours() =>
-            objects.Where(go => go.activeSelf && !go.destroyed).SelectMany(go => go.GetComponents<MonoBehaviour>()).ToList();
+            objects.Where(go => go.activeSelf).SelectMany(go => go.GetComponents<MonoBehaviour>()).ToList();
 
         static void DestroyNow(GameObject go)
         {

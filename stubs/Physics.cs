@@ -51,9 +51,9 @@ namespace UnityEngine
     {
         internal static readonly HashSet<(CircleCollider2D, CircleCollider2D)> touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
-        /// <summary>Colliders of active, living objects whose layer is in the mask.</summary>
+        /// <summary>Colliders of the scene's active objects whose layer is in the mask.</summary>
         static List<CircleCollider2D> Colliders(int layerMask) => Engine.objects
-            .Where(go => go.activeSelf && !go.destroyed && (layerMask & (1 << go.layer)) != 0)
+            .Where(go => go.activeSelf && (layerMask & (1 << go.layer)) != 0)
             .SelectMany(go => go.GetComponents<CircleCollider2D>()).ToList();
 
         /// <summary>The closest hit within distance; a ray starting inside a collider hits it at distance 0.</summary>
