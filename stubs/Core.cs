@@ -230,14 +230,14 @@ namespace UnityEngine
 
         public static void Step()
         {
-            foreach (var behaviour in Behaviours().Where(b => !b.started))
+            foreach (var behaviour in Active<MonoBehaviour>().Where(b => !b.started))
             {
                 behaviour.started = true;
                 Send(behaviour, "Start");
             }
-            foreach (var behaviour in Behaviours()) Send(behaviour, "FixedUpdate");
+            foreach (var behaviour in Active<MonoBehaviour>()) Send(behaviour, "FixedUpdate");
             Physics2D.Simulate();
-            foreach (var behaviour in Behaviours()) Send(behaviour, "Update");
+            foreach (var behaviour in Active<MonoBehaviour>()) Send(behaviour, "Update");
 
             foreach (var c in coroutines.ToList())
             {
@@ -262,8 +262,8 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Behaviours() =>
-            objects.Where(go => go.activeSelf).SelectMany(go => go.GetComponents<MonoBehaviour>()).ToList();
+        /// <summary>The components of type T on the scene's active objects.</summary>
+        internal static List<T> Active<T>() => objects.Where(go => go.activeSelf).SelectMany(go => go.GetComponents<T>()).ToList();
 
         static void DestroyNow(GameObject go)
         {

@@ -52,9 +52,8 @@ namespace UnityEngine
         internal static readonly HashSet<(CircleCollider2D, CircleCollider2D)> touching = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
         /// <summary>Colliders of the scene's active objects whose layer is in the mask.</summary>
-        static List<CircleCollider2D> Colliders(int layerMask) => Engine.objects
-            .Where(go => go.activeSelf && (layerMask & (1 << go.layer)) != 0)
-            .SelectMany(go => go.GetComponents<CircleCollider2D>()).ToList();
+        static List<CircleCollider2D> Colliders(int layerMask) =>
+            Engine.Active<CircleCollider2D>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0).ToList();
 
         /// <summary>The closest hit within distance; a ray starting inside a collider hits it at distance 0.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask = -1)
@@ -94,7 +93,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate()
         {
-            foreach (var body in Engine.objects.Where(go => go.activeSelf).SelectMany(go => go.GetComponents<Rigidbody2D>()))
+            foreach (var body in Engine.Active<Rigidbody2D>())
             {
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             }
