@@ -214,7 +214,6 @@ namespace UnityEngine
         public static void Load(string sceneName)
         {
             foreach (var go in objects.ToList()) DestroyNow(go);
-            objects = new List<GameObject>();
             Physics2D.touching.Clear();
             scene = sceneName;
             builders[sceneName]();
