@@ -271,7 +271,6 @@ namespace UnityEngine
             go.SendMessage("OnDestroy");
             go.destroyed = true;
             go.components.ForEach(c => c.destroyed = true);
-            coroutines.ForEach(c => c.done |= c.owner.gameObject == go);
             objects.Remove(go);
         }
 
