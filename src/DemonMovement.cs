@@ -29,9 +29,8 @@ public class DemonMovement : MonoBehaviour
     
     void Start()
     {
-        // The starting rate is maxRotationSpeed, but the first frame clamps it to
-        // MaxRotationSpeedRate, which is 1.
-        CurrentRotationSpeedRate = maxRotationSpeed;
+        // The swing starts at the full rate, MaxRotationSpeedRate.
+        CurrentRotationSpeedRate = MaxRotationSpeedRate;
         RecoveryRotationSpeedRate = maxRotationSpeed/20.0f;
         StartCoroutine(RotateObject());
 

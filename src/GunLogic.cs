@@ -79,8 +79,8 @@ public class GunLogic : MonoBehaviour
         RaycastHit2D hit = Physics2D.Raycast(transform.position, Target.GetComponent<Transform>().position - transform.position, 50.0f, layer);
 
         lineRenderer.GetComponent<LineRenderer>().SetPosition(0, transform.position);
-        // A miss gives hit.point of zero, so the beam is drawn to the origin.
-        lineRenderer.GetComponent<LineRenderer>().SetPosition(1, hit.point);
+        // A miss draws the beam to the end of the ray.
+        lineRenderer.GetComponent<LineRenderer>().SetPosition(1, hit ? (Vector3)hit.point : transform.position + (Target.GetComponent<Transform>().position - transform.position).normalized * 50.0f);
         lineRenderer.SetActive(true);
 
         if(hit)

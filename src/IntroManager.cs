@@ -52,12 +52,14 @@ public class IntroManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each Fire input starts another coroutine, so repeated presses run several sequences that
-    /// overwrite the same text.
+    /// Fire starts the lines once; further presses while they play are ignored.
     /// </summary>
     public void OnFire()
     {
-        DisplayNormaText();
+        if (!normaJoke.activeSelf)
+        {
+            DisplayNormaText();
+        }
     }
 
     // Update is called once per frame

@@ -41,6 +41,8 @@ public class JokeManager : MonoBehaviour
     private List<string> shuffledJokes;
 
     private int lastJoke;
+
+    private Coroutine fullScreenJokeTimer;
     // Start is called before the first frame update
     void Start()
     {
@@ -65,9 +67,9 @@ public class JokeManager : MonoBehaviour
             lastJoke = 0;
         }
         
-        // Each call starts its own five-second timer, so an earlier timer can hide a newer joke
-        // early.
-        StartCoroutine(DisplayFullScreenJoke());
+        // A new joke stops the earlier five-second timer, so it shows for the full five seconds.
+        if(fullScreenJokeTimer != null)    StopCoroutine(fullScreenJokeTimer);
+        fullScreenJokeTimer = StartCoroutine(DisplayFullScreenJoke());
     }
 
     public void ShowNormaJoke(string text)

@@ -42,9 +42,8 @@ public class PlayerLogic : MonoBehaviour
         {   
             
 
-            // The demon's position is passed where a direction is expected, with a range of 30
-            // units and no layer mask.
-            RaycastHit2D hit = Physics2D.Raycast(collider.gameObject.transform.position, DemonHead.GetComponent<Transform>().position, 30.0f);
+            // Cast from the part toward the demon, with a range of 30 units and no layer mask.
+            RaycastHit2D hit = Physics2D.Raycast(collider.gameObject.transform.position, DemonHead.GetComponent<Transform>().position - collider.gameObject.transform.position, 30.0f);
             if(hit)
             {
                 if(hit.collider != null)

@@ -188,7 +188,7 @@ public class PlayerMovement : MonoBehaviour
         //anti-clip
         if (rb.velocity.sqrMagnitude > 0)
         {
-            if (MathUtilities.VectorSimilarity(rb.velocity, transform.right) < 0)
+            if (MathUtilities.VectorSimilarity(rb.velocity, transform.right) > 0)
             { //moving left
                 Ray2D leftRay = new Ray2D(
                     transform.position + horizontalRayProperties.originOffsetY * transform.up,

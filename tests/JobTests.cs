@@ -75,6 +75,19 @@ public class JobTests
         GameHost.Send("Move", new Vector2(0, 1));
         Scene.Run(1);
         Assert.True(Vector2.Distance(standing, player.position) < 0.01f);
+
+        // A part standing on the hull ahead, either way: the player turns up it, not through it.
+        foreach (int x in new[] { 1, -1 })
+        {
+            GameHost.Start("GameScene");
+            Scene.Run(0.5f);
+            var wall = new GameObject("Wall") { layer = 6 };
+            wall.transform.position = new Vector3(x * 1.2f, 5.2f);
+            wall.AddComponent<CircleCollider2D>().radius = 0.5f;
+            GameHost.Send("Move", new Vector2(x, 0));
+            Scene.Run(0.3f);
+            Assert.True(Scene.Find("Player").transform.position.y > 5.5f);
+        }
     }
 
     [Fact]
