@@ -76,11 +76,12 @@ public class GunLogic : MonoBehaviour
     
     void shotGun()
     {
-        RaycastHit2D hit = Physics2D.Raycast(transform.position, Target.GetComponent<Transform>().position - transform.position, 50.0f, layer);
+        Vector3 direction = Target.GetComponent<Transform>().position - transform.position;
+        RaycastHit2D hit = Physics2D.Raycast(transform.position, direction, 50.0f, layer);
 
         lineRenderer.GetComponent<LineRenderer>().SetPosition(0, transform.position);
         // A miss draws the beam to the end of the ray.
-        lineRenderer.GetComponent<LineRenderer>().SetPosition(1, hit ? (Vector3)hit.point : transform.position + (Target.GetComponent<Transform>().position - transform.position).normalized * 50.0f);
+        lineRenderer.GetComponent<LineRenderer>().SetPosition(1, hit ? (Vector3)hit.point : transform.position + direction.normalized * 50.0f);
         lineRenderer.SetActive(true);
 
         if(hit)
