@@ -27,14 +27,14 @@ public class InsanityManager : MonoBehaviour
     [SerializeField]
     private GameObject player;
 
-    private PlayerLogic x;
+    private PlayerLogic playerLogic;
     
     // Start is called before the first frame update
     void Start()
     {
         _fullScreenFeature.SetActive(true);
         _material.SetFloat(_voronoiIntensity, intensity);
-        x = player.GetComponent<PlayerLogic>();
+        playerLogic = player.GetComponent<PlayerLogic>();
 
         maxInsanityforMaterial = 2.0f;
     }
@@ -44,7 +44,7 @@ public class InsanityManager : MonoBehaviour
     {
         // Insanity 0 to 100 maps to intensity 0 to 2; for example 50 gives 1.0. Values above 100
         // go beyond 2.
-        normalizedPlayerInsanity = x.instanity/100.0f;
+        normalizedPlayerInsanity = playerLogic.instanity/100.0f;
         intensity = normalizedPlayerInsanity * maxInsanityforMaterial;
         _material.SetFloat(_voronoiIntensity, intensity);
     }

@@ -27,11 +27,11 @@ public class NormaLogic : MonoBehaviour
 
     private bool isUploading = false;
 
-    Coroutine cor1 = null;
+    Coroutine uploadCoroutine = null;
 
-    Coroutine cor2 = null;
+    Coroutine leftGunCoroutine = null;
 
-    Coroutine cor3 = null;
+    Coroutine rightGunCoroutine = null;
 
     public float GetUploadStatus()
     {
@@ -47,21 +47,22 @@ public class NormaLogic : MonoBehaviour
         {
             if(isUploading)
             {
-                if(cor1 != null)
+                if(uploadCoroutine != null)
                 {
-                    // Stops the guns when uploading resumes; cor1 is null only on the first call.
+                    // Stops the guns when uploading resumes; uploadCoroutine is null only on the first
+                    // call.
                     HelpingRex(false);
                 }
-                cor1 = StartCoroutine(Uploading());
+                uploadCoroutine = StartCoroutine(Uploading());
                 
             }
             else
             {
-                if(cor1!= null )
+                if(uploadCoroutine!= null )
                 {
                     // Stopping the coroutine keeps uploadProgress, so a later resume continues
                     // from there.
-                    StopCoroutine(cor1);
+                    StopCoroutine(uploadCoroutine);
                 }
                 HelpingRex(true);
                 
@@ -97,9 +98,9 @@ public class NormaLogic : MonoBehaviour
 
             // Clamped at 100; once complete, further Upload calls only flip the flag and neither
             // the guns nor the upload restart.
-            if(uploadProgress > 100.0f)
+            if(uploadProgress > completeUpload)
             {
-                uploadProgress = 100.0f;
+                uploadProgress = completeUpload;
                 uploadCompleted = true;
                 yield break;
             }
@@ -112,16 +113,16 @@ public class NormaLogic : MonoBehaviour
     {
         if(dothing)
         {
-            cor2 = StartCoroutine(LeftGun.GetComponent<GunLogic>().SearchAndFire(Target));
-            cor3 = StartCoroutine(RightGun.GetComponent<GunLogic>().SearchAndFire(Target));
+            leftGunCoroutine = StartCoroutine(LeftGun.GetComponent<GunLogic>().SearchAndFire(Target));
+            rightGunCoroutine = StartCoroutine(RightGun.GetComponent<GunLogic>().SearchAndFire(Target));
         }
         else
         {
-            if(cor2 != null)    StopCoroutine(cor2);
-            if(cor3 != null)    StopCoroutine(cor3);
+            if(leftGunCoroutine != null)    StopCoroutine(leftGunCoroutine);
+            if(rightGunCoroutine != null)    StopCoroutine(rightGunCoroutine);
             
-            cor2 = null;
-            cor3 = null;
+            leftGunCoroutine = null;
+            rightGunCoroutine = null;
         }
 
     }

@@ -15,7 +15,7 @@ public class ShipPartLogic : MonoBehaviour
     private Vector3 toDemonVector;
     private float distance;
 
-    Coroutine cor1;
+    Coroutine flyCoroutine;
     /// <summary>
     /// Each call removes one hp, so the fifth hit breaks a default part. Calls after that are
     /// ignored.
@@ -36,7 +36,7 @@ public class ShipPartLogic : MonoBehaviour
                 // Started on this part, so the player's Falling stops if the part is destroyed
                 // first.
                 StartCoroutine(player.GetComponent<PlayerMovement>().Falling());
-                cor1 = StartCoroutine(Fly(demonHead));
+                flyCoroutine = StartCoroutine(Fly(demonHead));
                 
             }
         }
@@ -44,7 +44,7 @@ public class ShipPartLogic : MonoBehaviour
     private System.Collections.IEnumerator Fly(GameObject demonHead)
     {
 
-        speed = Random.Range(MinSpeed, MaxSpeed); ;
+        speed = Random.Range(MinSpeed, MaxSpeed);
         // The direction is fixed here. The part flies straight along the line to where the head
         // was, while the distance is measured to the head's current position.
         toDemonVector = demonHead.GetComponent<Transform>().position - transform.position;
@@ -79,6 +79,6 @@ public class ShipPartLogic : MonoBehaviour
     }
     private void OnDestroy()
     {
-        if(cor1!=null)StopCoroutine(cor1);
+        if(flyCoroutine!=null)StopCoroutine(flyCoroutine);
     }
 }
