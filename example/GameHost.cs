@@ -14,7 +14,7 @@ using UnityEngine.Rendering.Universal;
 
 public static class GameHost
 {
-    const int ShipPartsLayer = 6, DemonLayer = 7, DestroyedShipPartsLayer = 8;
+    public const int ShipPartsLayer = 6, DemonLayer = 7, DestroyedShipPartsLayer = 8;
 
     static readonly string[] Actions = { "Fire", "Move", "Upload", "Escape", "Smash" };
 

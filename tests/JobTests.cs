@@ -81,7 +81,7 @@ public class JobTests
         {
             GameHost.Start("GameScene");
             Scene.Run(0.5f);
-            var wall = new GameObject("Wall") { layer = 6 };
+            var wall = new GameObject("Wall") { layer = GameHost.ShipPartsLayer };
             wall.transform.position = new Vector3(x * 1.2f, 5.2f);
             wall.AddComponent<CircleCollider2D>().radius = 0.5f;
             GameHost.Send("Move", new Vector2(x, 0));
@@ -104,13 +104,13 @@ public class JobTests
             Scene.Run(0.1f);
         }
         Assert.Equal(1, part.GetComponent<ShipPartLogic>().hp);
-        Assert.Equal((6, 4f), (part.layer, part.transform.position.y));
+        Assert.Equal((GameHost.ShipPartsLayer, 4f), (part.layer, part.transform.position.y));
 
         float y = head.position.y;
         Scene.Run(1);
         float closing = y - head.position.y;
         GameHost.Send("Smash");
-        Assert.Equal(8, part.layer);
+        Assert.Equal(GameHost.DestroyedShipPartsLayer, part.layer);
         GameHost.Send("Smash");
         Assert.All(parts.Where(p => p.gameObject != part), p => Assert.Equal(5, p.hp));
         Assert.False(Scene.Grounded());

@@ -23,7 +23,7 @@ static class Scene
         (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
 
     public static float DistanceToNearestPart(Vector3 point) => Engine.objects
-        .Where(go => go.layer == 6).Min(go => Vector2.Distance(go.transform.position, point));
+        .Where(go => go.layer == GameHost.ShipPartsLayer).Min(go => Vector2.Distance(go.transform.position, point));
 
-    public static bool Grounded() => Physics2D.OverlapCircle(Find("GroundCheck").transform.position, 0.1f, 1 << 6);
+    public static bool Grounded() => Physics2D.OverlapCircle(Find("GroundCheck").transform.position, 0.1f, 1 << GameHost.ShipPartsLayer);
 }
